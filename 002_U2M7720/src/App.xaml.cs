@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using System.Windows.Navigation;
 using Microsoft.Phone.Controls;
@@ -236,7 +235,7 @@ namespace U2M7720
 			{
 			    // Create the frame but don't set it as RootVisual yet; this allows the splash
 	            // screen to remain active until the application is ready to render.
-	            RootFrame = new PhoneApplicationFrame();
+	            RootFrame = new OrientationFrame();
 	            // RootVisual is assigned on the first navigation, so the splash screen stays up
 	            // until a page is ready.
 	            RootFrame.Navigated += CompleteInitializePhoneApplication;

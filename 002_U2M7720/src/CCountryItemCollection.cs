@@ -4,8 +4,6 @@ using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
-using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using System.IO;
 using Microsoft.Phone.InteropServices;
@@ -452,7 +450,7 @@ namespace U2M7720
 			COperatorItemCollection objItemColloect = null;
 			try{
 				objItemColloect = new COperatorItemCollection();
-				if ((eLaunchModeType.LAUNCHMODE_POWERON == eLaunchMode) || (eLaunchModeType.LAUNCHMODE_SIMCHANGE == eLaunchMode))
+				if ((eLaunchModeType.LAUNCHMODE_OOBE == eLaunchMode) || (eLaunchModeType.LAUNCHMODE_SIMCHANGE == eLaunchMode))
 				{
 					m_bNoUI = IsSkipUI(strIMSI);
 				}

@@ -5,10 +5,8 @@ using System;
 using System.IO.IsolatedStorage;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Interop;
 using System.Windows.Media.Animation;
 using Microsoft.Phone.Controls;
-using System.Windows.Resources;
 using Microsoft.Phone.Shell;
 
 namespace U2M7720

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Shapes;
@@ -1596,6 +1595,12 @@ namespace U2M7720
             // An About item is added on each call. The page only calls this method once, through
             // the first-launch guard in the LayoutUpdated handler.
             ApplicationBar.MenuItems.Add(Aboutitem);
+
+            ApplicationBarMenuItem ManualSelectitem = new ApplicationBarMenuItem(LocalizedStrings.GetResourceString("AutoTranslated_ManualSelect"));
+
+            ManualSelectitem.Click += manualSelect_Click;
+
+            ApplicationBar.MenuItems.Add(ManualSelectitem);
 
             LoadingProgressbar.Visibility = Visibility.Collapsed;
             LoadingDiscript.Visibility = Visibility.Collapsed;

@@ -25,11 +25,11 @@ namespace U2M7720
             HTCDebug.LogReg("[VersionInfoPage]+");
             try
             {
-                InitializeComponent();
+                _InitializeComponent();
                 if (Content == null)
                 {
                     string strFullAssemblyName=Assembly.GetExecutingAssembly().FullName;
-                    string strTitle = U2M_7720.GetResourceString("AutoTranslated_Info_Title");
+                    string strTitle = Lang.Generic.U2M_7720.GetResourceString("AutoTranslated_Info_Title");
                     string strVersion = strFullAssemblyName.Split(new char[] { ',', '=' })[2];//version
 
                     versionInfo.SetProgramName(strTitle);

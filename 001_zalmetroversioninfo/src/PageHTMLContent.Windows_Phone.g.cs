@@ -1,0 +1,18 @@
+#pragma warning disable 1591
+
+namespace zalmetro.versioninfo {
+    
+    
+    public partial class PageHTMLContent : Microsoft.Phone.Controls.PhoneApplicationPage {
+        
+        internal System.Windows.Controls.Grid LayoutRoot;
+        
+        internal System.Windows.Controls.Grid ContentGrid;
+        
+        internal System.Windows.Controls.ProgressBar progressBar;
+        
+        internal Microsoft.Phone.Controls.WebBrowser browser;
+    }
+}
+
+#pragma warning restore 1591
