@@ -196,6 +196,7 @@ namespace Microsoft.Phone.Shell
                 return;
             }
             string argument = words.Length > 1 ? words[1].Trim() : "";
+            Dispatcher.s_ui.Touch();
             if (s_background)
             {
                 s_background = false;

@@ -48,6 +48,15 @@ namespace System.Windows.Threading
             }
         }
 
+        /// <summary>Counts as work now: the quiet time before idle starts again.</summary>
+        internal void Touch()
+        {
+            lock (m_lock)
+            {
+                m_lastWork = DateTime.UtcNow;
+            }
+        }
+
         internal void Schedule(DispatcherTimer timer, bool run)
         {
             lock (m_lock)

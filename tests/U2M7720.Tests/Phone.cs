@@ -26,7 +26,7 @@ namespace U2M7720.Tests
             var output = new StringWriter();
             string[] args = page == null ? new[] { "--root", Root } : new[] { "--root", Root, page };
             PhoneShell.Start(typeof(App), args, new StringReader(actions), output);
-            return output.ToString();
+            return output.ToString().Replace("\r", "");
         }
 
         public string Read(string devicePath)
@@ -38,7 +38,9 @@ namespace U2M7720.Tests
         public string[] Provisioned()
         {
             string folder = Path.Combine(Root, "Provisioned");
-            return Directory.Exists(folder) ? Array.ConvertAll(Directory.GetFiles(folder), File.ReadAllText) : new string[0];
+            string[] files = Directory.Exists(folder) ? Directory.GetFiles(folder) : new string[0];
+            Array.Sort(files, StringComparer.Ordinal);
+            return Array.ConvertAll(files, File.ReadAllText);
         }
 
         private static void Copy(string from, string to)
