@@ -23,7 +23,7 @@ namespace Microsoft.Phone.Shell
     public static class PhoneShell
     {
         /// <summary>The UI thread counts as idle once nothing new has been handed to it for this long.</summary>
-        private static readonly TimeSpan s_quiet = TimeSpan.FromMilliseconds(500);
+        private static readonly TimeSpan s_quiet = TimeSpan.FromMilliseconds(250);
         private const int ListRows = 10;
 
         private static TextReader s_in;
@@ -185,7 +185,7 @@ namespace Microsoft.Phone.Shell
                 Act(line.Trim());
             }
             s_out.WriteLine("(" + s_ended + ")");
-            Dispatcher.s_ui.Reset();
+            Dispatcher.s_ui.Release();
         }
 
         private static void Act(string line)

@@ -10,11 +10,19 @@ namespace System.Windows.Threading
     {
         internal static readonly Dispatcher s_ui = new Dispatcher();
 
+        /// <summary>Flows from the UI thread into the threads it starts, so the dispatcher knows while they run.</summary>
+        private static readonly AsyncLocal<object> s_fromUiThread = new AsyncLocal<object>(Flowed);
+
+        /// <summary>A thread the UI thread started is still running after this long: idle all the same.</summary>
+        private static readonly TimeSpan s_workerPatience = TimeSpan.FromSeconds(10);
+
         private readonly object m_lock = new object();
         private readonly Queue<Action> m_queue = new Queue<Action>();
         private readonly List<DispatcherTimer> m_timers = new List<DispatcherTimer>();
         private Thread m_thread;
         private DateTime m_lastWork = DateTime.UtcNow;
+        private object m_marker = new object();
+        private int m_workers;
 
         public bool CheckAccess()
         {
@@ -36,7 +44,7 @@ namespace System.Windows.Threading
             BeginInvoke(() => d.DynamicInvoke(args));
         }
 
-        /// <summary>Makes the calling thread the UI thread, with nothing queued.</summary>
+        /// <summary>Makes the calling thread the UI thread, with nothing queued and no thread of its own counted.</summary>
         internal void Reset()
         {
             lock (m_lock)
@@ -45,6 +53,34 @@ namespace System.Windows.Threading
                 m_timers.Clear();
                 m_thread = Thread.CurrentThread;
                 m_lastWork = DateTime.UtcNow;
+                m_marker = new object();
+                m_workers = 0;
+                s_fromUiThread.Value = m_marker;
+            }
+        }
+
+        /// <summary>Stops counting the threads the caller starts from now on.</summary>
+        internal void Release()
+        {
+            Reset();
+            s_fromUiThread.Value = null;
+        }
+
+        private static void Flowed(AsyncLocalValueChangedArgs<object> change)
+        {
+            Dispatcher ui = s_ui;
+            if (!change.ThreadContextChanged || Thread.CurrentThread == ui.m_thread)
+            {
+                return;
+            }
+            if (change.CurrentValue == ui.m_marker && change.PreviousValue != ui.m_marker)
+            {
+                Interlocked.Increment(ref ui.m_workers);
+            }
+            else if (change.PreviousValue == ui.m_marker && change.CurrentValue != ui.m_marker)
+            {
+                Interlocked.Decrement(ref ui.m_workers);
+                ui.Touch();
             }
         }
 
@@ -54,6 +90,7 @@ namespace System.Windows.Threading
             lock (m_lock)
             {
                 m_lastWork = DateTime.UtcNow;
+                Monitor.PulseAll(m_lock);
             }
         }
 
@@ -71,10 +108,15 @@ namespace System.Windows.Threading
             }
         }
 
-        /// <summary>Runs queued work until nothing new has arrived for the quiet time.</summary>
+        /// <summary>Runs queued work until the threads it started have ended and nothing new has arrived for the quiet time.</summary>
         internal void RunUntilIdle(TimeSpan quiet)
         {
-            Run(() => m_queue.Count == 0 && DateTime.UtcNow >= m_lastWork + quiet, () => m_lastWork + quiet);
+            Run(() => m_queue.Count == 0 && DateTime.UtcNow >= IdleAt(quiet), () => IdleAt(quiet));
+        }
+
+        private DateTime IdleAt(TimeSpan quiet)
+        {
+            return m_lastWork + (Volatile.Read(ref m_workers) > 0 ? s_workerPatience : quiet);
         }
 
         /// <summary>Lets the given time pass on the UI thread, then runs until idle.</summary>
