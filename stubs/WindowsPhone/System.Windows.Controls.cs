@@ -261,7 +261,7 @@ namespace System.Windows.Controls
         {
             if (Parent is ListBox list)
             {
-                list.SelectedIndex = ((List<ListBoxItem>)list.Containers).IndexOf(this);
+                list.SelectedIndex = list.Containers.IndexOf(this);
             }
         }
     }
