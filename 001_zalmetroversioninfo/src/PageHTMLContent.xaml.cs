@@ -68,8 +68,11 @@ namespace zalmetro.versioninfo
         public void OnLoaded(object sender, RoutedEventArgs e)
         {  
             // The handlers are attached before Navigate so that the first Navigating event already
-            // shows the progress bar. Loaded can fire again when the page is returned to, and each
-            // time it attaches the handlers and navigates again.
+            // shows the progress bar. Loaded can fire again when the page is returned to; each
+            // time the handlers are detached first, so they stay attached once, and it navigates
+            // again.
+            browser.Navigating -= BrowserNavigating;
+            browser.Navigated -= BrowserNavigated;
             browser.Navigating += BrowserNavigating;
 		      browser.Navigated += BrowserNavigated;
             browser.Navigate(new Uri("http://forum.xda-developers.com/showthread.php?s=9618893d1f19ab9d3d7348a92023d679&t=1201169"));

@@ -61,10 +61,13 @@ namespace zalmetro.versioninfo
         /// <param name="e">instance used to store loaded event information</param>
         public void OnLoaded(object sender, RoutedEventArgs e)
         {  
+            browser.Navigating -= BrowserNavigating;
+            browser.Navigated -= BrowserNavigated;
             browser.Navigating += BrowserNavigating;
 		      browser.Navigated += BrowserNavigated;
             // The handlers are attached before Navigate so that the first Navigating event already
-            // shows the progress bar. Each repeated Loaded attaches them again.
+            // shows the progress bar. A repeated Loaded detaches them first, so they stay attached
+            // once.
             browser.Navigate(new Uri("http://forum.xda-developers.com/showthread.php?s=9618893d1f19ab9d3d7348a92023d679&t=1201169"));
         }
 

@@ -78,13 +78,17 @@ namespace U2M7720
                 {
                     registry.IsHTCDevice(HTC.Shell.Registry.HTCRegistry.ACTION_TYPE.CHECK_REGISTRY_ONLY);
                 }
-                // This is read only when still empty, so a value already set in this process is
-                // kept. MCCMNC is one of the two keys Application_Closing writes back, so it
-                // survives a full close.
+                // These are read only when still empty, so a value already set in this process is
+                // kept. MCCMNC and the first-page operator are the two keys Application_Closing
+                // writes back, so they survive a full close.
                 if (MCCMNC == String.Empty)
                 {
                     MCCMNC = StorageManager.ReadFromSettings(StorageManager.eSettingType.MCCMNC);
                 }			
+                if (firstpageselectedOperator == String.Empty)
+                {
+                    firstpageselectedOperator = StorageManager.ReadFromSettings(StorageManager.eSettingType.FIRSTPAGESELECTEDOPERATOR);
+                }
             }
             catch (System.Exception exc)
             {
@@ -128,6 +132,10 @@ namespace U2M7720
                 if (firstpageselectedOperator == String.Empty)
                 {
                     firstpageselectedOperator = StorageManager.ReadFromSettings(StorageManager.eSettingType.FIRSTPAGESELECTEDOPERATOR);
+                }
+                if (MCCMNC == String.Empty)
+                {
+                    MCCMNC = StorageManager.ReadFromSettings(StorageManager.eSettingType.MCCMNC);
                 }
             }
             catch (System.Exception exc)

@@ -560,7 +560,7 @@ namespace U2M7720
 			if(strIMSI.Length >= 5)
 			{
 				mcc = strIMSI.Substring(0, 5);
-				mnc2 = strIMSI.Substring(0, 6);
+				mnc2 = strIMSI.Substring(0, System.Math.Min(6, strIMSI.Length));
 			}
 			else{
 				HTCDebug.LogReg("[GetMappingString]Input IMSI length shorter then 5");

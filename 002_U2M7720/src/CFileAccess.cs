@@ -13,8 +13,8 @@ namespace U2M7720
     public partial class CFileAccess
     {
         /// <summary>
-        /// The underlying file access object is null if its constructor threw, so every later call
-        /// through it would throw; the constructor logs and keeps going anyway.
+        /// The underlying file access object is null if its constructor threw; the constructor logs
+        /// and keeps going, and Init then never opens a handle, so every later call refuses to act.
         /// </summary>
         private HTCFileAccess m_htcFileAccess;
         /// <summary>
@@ -53,7 +53,7 @@ namespace U2M7720
         {
             // Init only runs once; if a handle is already open, calling this again returns it
             // without opening a second one.
-            if (m_uFileInit==0)
+            if (m_uFileInit==0 && m_htcFileAccess != null)
             {
                 m_uFileInit = m_htcFileAccess.Init();
             }
@@ -86,8 +86,8 @@ namespace U2M7720
             {
                 uint nErrorCode = 0;
                 // The destination comes first and the source second, which is the reverse of this
-                // method's own parameter order.
-                nErrorCode = m_htcFileAccess.CopyFile(DesPath, SrcPath, 0);
+                // method's own parameter order. The last argument lets the copy replace an older one.
+                nErrorCode = m_htcFileAccess.CopyFile(DesPath, SrcPath, 1);
                 HTCDebug.LogReg("[CopyFile]Error code: {0}", nErrorCode);
             }
             else
@@ -344,13 +344,10 @@ namespace U2M7720
                 return strResult;
             }
 
-            // Decoding runs on a ".Back" copy. An existing copy is reused and never refreshed, so
-            // later changes to the source are not seen.
+            // Decoding runs on a ".Back" copy, made afresh on each call so that it holds the
+            // source as it is now.
             string strTmpFileName = szFileName + ".Back";
-            if (!IsFileExist(strTmpFileName))
-            {
-                CopyFile(szFileName, strTmpFileName);
-            }
+            CopyFile(szFileName, strTmpFileName);
 
             return ReadZipFileAsXML(strTmpFileName, strProvFile);
 
@@ -389,12 +386,9 @@ namespace U2M7720
             {
                 string szTmpFileName = "";
                 szTmpFileName = szFileName + ".Back";
-                // This reads from the ".Back" copy, not the file itself. A stale backup from an
-                // earlier call wins over the current contents.
-                if (!IsFileExist(szTmpFileName))
-                {
-                    CopyFile(szFileName, szTmpFileName);
-                }
+                // This reads from the ".Back" copy, not the file itself. The copy is made afresh,
+                // so it holds the current contents.
+                CopyFile(szFileName, szTmpFileName);
                 szReadString = ReadFile(szTmpFileName);
             }
 
@@ -455,13 +449,13 @@ namespace U2M7720
                 HTCDebug.LogReg("[ReadCompressData]RegisterCOM CSDrcoder fail");
                 return ret;
             }
-            // ret holds the compressed input. If it is returned on a read failure it may be null,
-            // or allocated but not filled.
+            // ret holds the compressed input. On a read failure it may be allocated but not filled,
+            // so the still-null output buffer is returned instead.
             bRead = ReadFileToBuffer(szProvZipPath, out ret, out uFileLen);
             if (!bRead)
             {
                 HTCDebug.LogReg("[ReadCompressData]ReadFileToBuffer fail");
-                return ret;
+                return byteOutputBuffer;
             }
 
 
@@ -520,7 +514,7 @@ namespace U2M7720
             if ( "" != szFile)
             {
                 HTCDebug.LogReg("[SaveFile]WriteFile");
-                WriteFile(szFileName, szFile);
+                isSaveOK = WriteFile(szFileName, szFile);
             }
             else
             {
@@ -534,22 +528,22 @@ namespace U2M7720
 
 
         //写指定的文件函数
-        private void WriteFile(string strPath, string szFile)
+        private bool WriteFile(string strPath, string szFile)
         {
-            
+            bool bWriteOK = false;
             if (m_uFileInit != 0)
             {
                 byte[] aWriteData = Encoding.UTF8.GetBytes(szFile);
-                // The return code is only logged, so a failed write still returns true from
-                // SaveFile.
+                // Only a zero return code counts as written; SaveFile reports this result.
                 uint uError = m_htcFileAccess.WriteFile(strPath, aWriteData, 1, (uint)aWriteData.Length);
                 HTCDebug.LogReg("[WriteFile]Error code: " + uError);
+                bWriteOK = (0 == uError);
             }
             else
             {
                 HTCDebug.LogReg("[WriteFile]No Init");
             }
-            
+            return bWriteOK;
         }
 
 

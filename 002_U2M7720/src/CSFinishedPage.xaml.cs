@@ -117,10 +117,6 @@ namespace U2M7720
 
         public void CSFinishedPageOrientedChanged(object sender, OrientationChangedEventArgs e)
         {
-            // Hands the event to the base page's orientation handling before this page adjusts its
-            // own layout.
-            this.OnOrientationChanged(e);
-
             // App.prePageOriented is shared across pages, so the transition effect plays only when
             // the orientation really differs from the last one recorded. Repeated events for the
             // same orientation do not replay it.

@@ -1177,7 +1177,6 @@ namespace U2M7720
             // Landscape uses an 800×480 root and portrait uses 480×800. The button row, progress
             // bar and text widths are moved to match. The transition effect only plays when the
             // orientation differs from the one stored in App.prePageOriented.
-            base.OnOrientationChanged(e);
             if (App.prePageOriented != e.Orientation)
             {
                 App.prePageOriented = e.Orientation;
@@ -1440,8 +1439,8 @@ namespace U2M7720
             }
 
              // The count keeps rising after 16 only if the timer is still running, but FinishProv
-             // stops and nulls the timer on that tick, so 16 is reached at most once per timer
-             // instance.
+             // stops and nulls the timer on that tick, so 16 is reached once per run;
+             // SetProvisioningTimer starts each run from 0.
              m_TimerCount++;
         }
 
@@ -1551,6 +1550,7 @@ namespace U2M7720
                 // page stays on the progress screen.
                 ProvisioningTimer.Interval = TimeSpan.FromSeconds(0.5);
                 ProvisioningTimer.Tick += new EventHandler(ProvisioningTimer_Tick2);
+                m_TimerCount = 0;
                 ProvisioningTimer.Start();
 
             }

@@ -30,8 +30,8 @@ namespace U2M7720
             // register COM dll
             if (Microsoft.Phone.InteropServices.ComBridge.RegisterComDll("ComFileRw.dll", new Guid("EEA7F43B-A32D-4767-9AE7-9E53DA197455")) != 0)
             {
-                // Construction stops here, so no wrapper exists whose native object was never
-                // created.
+                // Construction stops here before the native object is created; the finalizer
+                // still runs on this object.
                 throw new RegisterComException("Register COM Dll Fail.");
             }
 
@@ -65,8 +65,12 @@ namespace U2M7720
 
         private void Dispose(bool disposing)
         {
-            // The native object is always asked to deinitialize, whatever the disposing flag says.
-            Deinit();
+            // The native object is asked to deinitialize whatever the disposing flag says, but only
+            // if the constructor got as far as creating it.
+            if (htcFileAccess != null)
+            {
+                Deinit();
+            }
         }
 
 

@@ -818,6 +818,7 @@ namespace U2M7720
                 // The handler is attached on every call. FinishProv removes it and drops the
                 // timer, so a later OK press starts with one handler.
                 ProvisioningTimer.Tick += new EventHandler(ProvisioningTimer_Tick2);
+                m_TimerCount = 0;
                 ProvisioningTimer.Start();
 
             } 
@@ -1309,9 +1310,6 @@ namespace U2M7720
         #region - OrientationChanged -
         public void SelCountryOperatorPageOrientedChanged(object sender, OrientationChangedEventArgs e)
         {
-            // The base handler runs first so the page's own orientation handling happens before
-            // the layout below is resized.
-            OnOrientationChanged(e);
             // The transition effect plays only when the orientation really changed.
             // App.prePageOriented is shared, so a change already seen on another page does not
             // play it again.

@@ -107,9 +107,8 @@ namespace U2M7720
         #region Oriented  change
         public void VersionInfoPageOrientedChanged(object sender, OrientationChangedEventArgs e)
         {
-            // The base handler runs first; both branches then forward the event the same way and
-            // differ only in recording the shared orientation.
-            base.OnOrientationChanged(e);
+            // Both branches forward the event the same way and differ only in recording the shared
+            // orientation.
             //Landscape or LandscapeLeft
             if (App.prePageOriented != e.Orientation)
             {

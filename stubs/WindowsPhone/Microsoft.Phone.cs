@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Navigation;
@@ -64,9 +65,10 @@ namespace Microsoft.Phone.Controls
         {
         }
 
-        /// <summary>Called when the phone turns; raises nothing itself.</summary>
+        /// <summary>Called when the phone turns; raises OrientationChanged, as the phone's page does.</summary>
         protected virtual void OnOrientationChanged(OrientationChangedEventArgs e)
         {
+            OrientationChanged?.Invoke(this, e);
         }
 
         internal void BackKeyPress(CancelEventArgs e)
@@ -81,9 +83,7 @@ namespace Microsoft.Phone.Controls
             {
                 Orientation = orientation;
             }
-            var e = new OrientationChangedEventArgs(orientation);
-            OnOrientationChanged(e);
-            OrientationChanged?.Invoke(this, e);
+            OnOrientationChanged(new OrientationChangedEventArgs(orientation));
         }
     }
 
@@ -123,11 +123,34 @@ namespace Microsoft.Phone.Controls
             Dispatcher.s_ui.BeginInvoke(delegate
             {
                 KeyValuePair<Uri, PhoneApplicationPage> entry = m_back.Pop();
-                Show(entry.Value, entry.Key, false);
+                if (entry.Value == null)
+                {
+                    Open(entry.Key, false);
+                }
+                else
+                {
+                    Show(entry.Value, entry.Key, false);
+                }
             });
         }
 
-        private void Open(Uri source)
+        /// <summary>The addresses of the pages left behind and of the page shown, oldest first, as the phone keeps them for a tombstoned app.</summary>
+        internal string[] Addresses()
+        {
+            return m_back.Reverse().Select(entry => entry.Key).Append(m_uri).Select(uri => uri.OriginalString).ToArray();
+        }
+
+        /// <summary>A tombstoned app's pages come back: the last one opens, the ones left behind are made again when Back returns to them.</summary>
+        internal void Restore(string[] addresses)
+        {
+            foreach (string address in addresses.Take(addresses.Length - 1))
+            {
+                m_back.Push(new KeyValuePair<Uri, PhoneApplicationPage>(new Uri(address, UriKind.Relative), null));
+            }
+            Navigate(new Uri(addresses[addresses.Length - 1], UriKind.Relative));
+        }
+
+        private void Open(Uri source, bool forward = true)
         {
             PhoneApplicationPage page;
             try
@@ -145,7 +168,7 @@ namespace Microsoft.Phone.Controls
                 }
                 return;
             }
-            Show(page, source, true);
+            Show(page, source, forward);
         }
 
         internal void Show(PhoneApplicationPage page, Uri uri, bool forward)

@@ -1,6 +1,6 @@
 // Stand-in for the phone itself, which this machine lacks: its storage (one folder here, the phone root), the
-// installation and start of an app, the application lifecycle, the user's actions (one a line: tap, back,
-// rotate, wait, home, ok, cancel) and the screen, printed as text once the UI thread is idle.
+// installation and start of an app, the application lifecycle (tombstoning too), the user's actions (one a line: tap,
+// back, rotate, wait, home, ok, cancel) and the screen, printed as text once the UI thread is idle.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -30,6 +30,8 @@ namespace Microsoft.Phone.Shell
         private static TextWriter s_out;
         private static string s_ended;
         private static bool s_background;
+        private static string[] s_tombstone;
+        private static string[] s_resume;
         private static PhoneApplicationFrame s_frame;
 
         /// <summary>The folder that stands for the phone's storage.</summary>
@@ -45,7 +47,7 @@ namespace Microsoft.Phone.Shell
         /// <summary>
         /// Makes the phone root (a copy of the sample storage next to the app when the folder is new), installs
         /// the app's package into \Applications\Install\ProductID\Install\ and runs it there, as a new process
-        /// would, until it closes or the input ends. Arguments: [--root DIR] [PAGE-URI].
+        /// would (again after each tombstone), until it closes or the input ends. Arguments: [--root DIR] [PAGE-URI].
         /// </summary>
         public static int Start(Type appType, string[] args, TextReader input, TextWriter output)
         {
@@ -79,19 +81,25 @@ namespace Microsoft.Phone.Shell
             string install = DevicePath(@"\Applications\Install\" + productId + @"\Install");
             Copy(package, install, Path.Combine(package, "PhoneRoot"));
 
-            var context = new InstallContext(install);
-            Type shell = context.LoadFromAssemblyPath(Path.Combine(install, Path.GetFileName(typeof(PhoneShell).Assembly.Location))).GetType(typeof(PhoneShell).FullName);
             string folderBefore = Environment.CurrentDirectory;
+            string[] resume = null;
             try
             {
                 Environment.CurrentDirectory = install;
-                return (int)shell.GetMethod(nameof(Run), BindingFlags.NonPublic | BindingFlags.Static)
-                    .Invoke(null, new object[] { root, productId, appType.Assembly.GetName().Name, appType.FullName, page, input, output });
+                do
+                {
+                    var context = new InstallContext(install);
+                    Type shell = context.LoadFromAssemblyPath(Path.Combine(install, Path.GetFileName(typeof(PhoneShell).Assembly.Location))).GetType(typeof(PhoneShell).FullName);
+                    resume = (string[])shell.GetMethod(nameof(Run), BindingFlags.NonPublic | BindingFlags.Static)
+                        .Invoke(null, new object[] { root, productId, appType.Assembly.GetName().Name, appType.FullName, page, resume, input, output });
+                }
+                while (resume != null);
             }
             finally
             {
                 Environment.CurrentDirectory = folderBefore;
             }
+            return 0;
         }
 
         /// <summary>Shows a page in a frame (a new one unless given) and takes the user's actions on it.</summary>
@@ -138,21 +146,34 @@ namespace Microsoft.Phone.Shell
             return "";
         }
 
-        private static int Run(string root, string productId, string assemblyName, string typeName, string page, TextReader input, TextWriter output)
+        /// <summary>One process of the app: launched at the page, or, given what a tombstone kept (the action that returns
+        /// to the app, then the page addresses), activated on those pages. Returns what the next tombstone keeps, or null.</summary>
+        private static string[] Run(string root, string productId, string assemblyName, string typeName, string page, string[] resume, TextReader input, TextWriter output)
         {
             Root = root;
             ProductId = productId;
             Begin(input, output);
-            s_out.WriteLine("(phone storage: " + root + ")");
+            if (resume == null)
+            {
+                s_out.WriteLine("(phone storage: " + root + ")");
+            }
             Type appType = AssemblyLoadContext.GetLoadContext(typeof(PhoneShell).Assembly).LoadFromAssemblyName(new AssemblyName(assemblyName)).GetType(typeName, true);
+            s_resume = null;
             Guard(() => Activator.CreateInstance(appType));
-            if (!Ended)
+            if (!Ended && resume == null)
             {
                 Guard(() => PhoneApplicationService.Current?.RaiseLaunching());
                 Guard(() => s_frame.Navigate(new Uri(page, UriKind.Relative)));
             }
+            else if (!Ended)
+            {
+                Guard(() => PhoneApplicationService.Current?.RaiseActivated());
+                Guard(() => s_frame.Restore(resume.Skip(1).ToArray()));
+                Dispatcher.s_ui.RunUntilIdle(s_quiet);
+                Act(resume[0]);
+            }
             Loop();
-            return 0;
+            return s_resume;
         }
 
         private static void Begin(TextReader input, TextWriter output)
@@ -161,6 +182,7 @@ namespace Microsoft.Phone.Shell
             s_out = output;
             s_ended = null;
             s_background = false;
+            s_tombstone = null;
             s_frame = null;
             Dispatcher.s_ui.Reset();
         }
@@ -184,7 +206,10 @@ namespace Microsoft.Phone.Shell
                 s_out.WriteLine("> " + line);
                 Act(line.Trim());
             }
-            s_out.WriteLine("(" + s_ended + ")");
+            if (s_resume == null)
+            {
+                s_out.WriteLine("(" + s_ended + ")");
+            }
             Dispatcher.s_ui.Release();
         }
 
@@ -197,6 +222,12 @@ namespace Microsoft.Phone.Shell
             }
             string argument = words.Length > 1 ? words[1].Trim() : "";
             Dispatcher.s_ui.Touch();
+            if (s_tombstone != null)
+            {
+                s_resume = new[] { line }.Concat(s_tombstone).ToArray();
+                Exit("tombstoned");
+                return;
+            }
             if (s_background)
             {
                 s_background = false;
@@ -236,13 +267,17 @@ namespace Microsoft.Phone.Shell
                     Guard(() => CurrentPage?.NavigatedFrom(new NavigationEventArgs(null, new Uri("app://external/"))));
                     Guard(() => PhoneApplicationService.Current?.RaiseDeactivated());
                     s_background = true;
+                    if (Same(argument, "tombstone") && ProductId.Length > 0)
+                    {
+                        s_tombstone = s_frame.Addresses();
+                    }
                     break;
                 case "ok":
                 case "cancel":
                     s_out.WriteLine("(no message box is open)");
                     break;
                 default:
-                    s_out.WriteLine("(actions: tap NAME-OR-TEXT, back, rotate ORIENTATION, wait SECONDS, home, ok, cancel)");
+                    s_out.WriteLine("(actions: tap NAME-OR-TEXT, back, rotate ORIENTATION, wait SECONDS, home [tombstone], ok, cancel)");
                     break;
             }
         }

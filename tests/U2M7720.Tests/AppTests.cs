@@ -44,15 +44,17 @@ namespace U2M7720.Tests
         public void SettingsAreSavedOnDeactivationAndOnlyTheSimsAreKeptAcrossClosing()
         {
             var phone = new Phone("244051234567890");
-            phone.Run("tap button1\ntap Manual Select\ntap Select Operator\ntap Saunalahti\ntap OK\nwait 9\nhome\n");
+            phone.Run("tap button1\ntap Manual Select\ntap Select Operator\ntap Saunalahti\ntap OK\nwait 9\nhome tombstone\nwait 1\nhome\n");
             string saved = phone.Read(Settings);
             Assert.Contains("\"SelectedCountry\": \"Finland\"", saved);
             Assert.Contains("\"IMSI\": \"244051234567890\"", saved);
             Assert.Contains("\"ProvisionOperator\": \"Saunalahti\"", saved);
+            Assert.Contains("\"MCCMNC\": \"24405\"", saved);
 
             phone.Run("tap button1\nback\nback\n");
             Assert.Equal(new[] { "FirstPageSelectedOperator", "MCCMNC", "ProvisionOperator" },
                 phone.Read(Settings).Split('"').Where((part, i) => i % 4 == 1).OrderBy(k => k));
+            Assert.Contains("\"FirstPageSelectedOperator\": \"Elisa\"", phone.Read(Settings));
 
             Assert.Contains("[Select Operator | Saunalahti]", phone.Run("tap button1\ntap Manual Select\n"));
         }
@@ -196,12 +198,13 @@ namespace U2M7720.Tests
         [Fact]
         public void FinishedPageShowsCompletionDoneGoesToMainPageAndBackQuits()
         {
-            string[] screens = new Phone().Run("tap Done\nback\nback\n", "/CSFinishedPage.xaml").Split("\n> ");
+            string[] screens = new Phone().Run("rotate LandscapeLeft\ntap Done\nback\nback\n", "/CSFinishedPage.xaml").Split("\n> ");
 
             Assert.Contains("Mobile operator configuration is complete.", screens[0]);
-            Assert.Contains("=== MainPage", screens[1]);
-            Assert.Contains("=== CSFinishedPage", screens[2]);
-            Assert.EndsWith("(the app has exited)", screens[3].TrimEnd());
+            Assert.Contains("=== CSFinishedPage · LandscapeLeft 800x480 ===", screens[1]);
+            Assert.Contains("=== MainPage", screens[2]);
+            Assert.Contains("=== CSFinishedPage", screens[3]);
+            Assert.EndsWith("(the app has exited)", screens[4].TrimEnd());
         }
 
         [Fact]
@@ -238,10 +241,13 @@ namespace U2M7720.Tests
         [Fact]
         public void PagesLayOutForLandscapeAndBack()
         {
-            string[] screens = new Phone().Run("tap button1\nrotate LandscapeLeft\nrotate PortraitUp\n").Split("\n> ");
+            string[] screens = new Phone().Run("tap button1\nrotate LandscapeLeft\nrotate PortraitUp\ntap Manual Select\nrotate LandscapeLeft\nback\ntap About\nrotate PortraitUp\n").Split("\n> ");
 
             Assert.Contains("=== MultipleConnection · LandscapeLeft 800x480 ===", screens[2]);
             Assert.Contains("=== MultipleConnection · PortraitUp 480x800 ===", screens[3]);
+            Assert.Contains("=== SelCountryOperator · LandscapeLeft 800x480 ===", screens[5]);
+            Assert.Contains("=== VersionInfoPage · LandscapeLeft ===", screens[7]);
+            Assert.Contains("=== VersionInfoPage · PortraitUp ===", screens[8]);
         }
     }
 }

@@ -78,11 +78,15 @@ namespace U2M7720.Tests
         [Fact]
         public void CustomizationComesThroughCustMappingWhenTheOperatorHasNoArchive()
         {
+            File.Delete(Path.Combine(m_phone.Root, "windows", "MNS_Cust_24405_02.dbz"));
+            File.AppendAllText(Path.Combine(m_phone.Root, "windows", "Cust_Mapping.db"), "244_24405_01=24405\n");
             CCountryItemCollection countries = Open();
             COperatorItemCollection operators = countries.GetOperatorList("310410123456789", eLaunchModeType.LAUNCHMODE_MANUAL);
 
             Assert.Contains("T-Mobile Home", countries.GetCustProvXML(operators, "AT&T"));
             Assert.Contains("<nocharacteristic type=\"T-Mobile Home\"", m_phone.Read("windows/CustClear.provxml"));
+            COperatorItemCollection finnish = countries.GetOperatorList("244051234567890", eLaunchModeType.LAUNCHMODE_MANUAL);
+            Assert.Contains("Elisa Home", countries.GetCustProvXML(finnish, "Saunalahti"));
         }
 
         [Fact]
@@ -96,18 +100,20 @@ namespace U2M7720.Tests
         }
 
         [Fact]
-        public void DatabaseIsReadFromItsBackCopyOnceMade()
+        public void FilesAreReadAsTheyAreNowAndAFailedWriteIsReported()
         {
             Open().GetCountryList();
             File.AppendAllText(Path.Combine(m_phone.Root, "windows", "Country.db"), "[208]\ndefaultDisplay=France\n");
-            CCountryItemCollection stale = Open();
-            stale.GetCountryList();
-            Assert.Equal(4, stale.Count);
+            CCountryItemCollection countries = Open();
+            countries.GetCountryList();
+            Assert.Contains("France", countries.Select(c => c.DisplayName));
 
-            File.Delete(Path.Combine(m_phone.Root, "windows", "Country.db.Back"));
-            CCountryItemCollection fresh = Open();
-            fresh.GetCountryList();
-            Assert.Contains("France", fresh.Select(c => c.DisplayName));
+            COperatorItemCollection operators = countries.GetOperatorList("310260123456789", eLaunchModeType.LAUNCHMODE_MANUAL);
+            Assert.Contains("epc.tmobile.com", countries.GetConnProvXML(operators, "T-Mobile"));
+            File.Copy(Path.Combine(m_phone.Root, "windows", "MNS_Conn_24405_01.dbz"), Path.Combine(m_phone.Root, "windows", "MNS_Conn_31026_01.dbz"), true);
+            Assert.Contains("Elisa Internet", countries.GetConnProvXML(operators, "T-Mobile"));
+
+            Assert.False(new CFileAccess().SaveFile("\\NoSuchFolder\\AlreadyDoCIDProv.txt", "AlreadyDoCIDProv"));
         }
     }
 }
