@@ -158,7 +158,6 @@ namespace Microsoft.Phone.Shell
                 s_out.WriteLine("(phone storage: " + root + ")");
             }
             Type appType = AssemblyLoadContext.GetLoadContext(typeof(PhoneShell).Assembly).LoadFromAssemblyName(new AssemblyName(assemblyName)).GetType(typeName, true);
-            s_resume = null;
             Guard(() => Activator.CreateInstance(appType));
             if (!Ended && resume == null)
             {
@@ -183,6 +182,7 @@ namespace Microsoft.Phone.Shell
             s_ended = null;
             s_background = false;
             s_tombstone = null;
+            s_resume = null;
             s_frame = null;
             Dispatcher.s_ui.Reset();
         }
