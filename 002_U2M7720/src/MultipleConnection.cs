@@ -146,9 +146,9 @@ namespace U2M7720
                 QUIT qt = new QUIT();
                 qt.Exit();
             }
-            catch (Exception exception123)
+            catch (Exception exp)
             {
-                HTCDebug.LogReg("exp.Msg {0} ", exception123.Message);
+                HTCDebug.LogReg("exp.Msg {0} ", exp.Message);
             }
 
             HTCDebug.LogReg("[button_exit_Click]-");
@@ -194,10 +194,10 @@ namespace U2M7720
                StorageManager.WriteToSettings(StorageManager.eSettingType.PROVISIONOPERATOR,
                                       App.selectedOperator);
             }
-            catch (Exception exception123)
+            catch (Exception exp)
             {
-                HTCDebug.LogReg("Msg: {0}", exception123.Message);
-                HTCDebug.LogReg("Exception: {0}", exception123.ToString());
+                HTCDebug.LogReg("Msg: {0}", exp.Message);
+                HTCDebug.LogReg("Exception: {0}", exp.ToString());
             }
 
             HTCDebug.LogReg("[button_ok_Click]-");
@@ -258,9 +258,9 @@ namespace U2M7720
                 QUIT qt = new QUIT();
                 qt.Exit();
             }
-            catch (Exception exception123)
+            catch (Exception exp)
             {
-                HTCDebug.LogReg("exp.Msg {0} ", exception123.Message);
+                HTCDebug.LogReg("exp.Msg {0} ", exp.Message);
             }
 
             HTCDebug.LogReg("[Done_Click]-");
@@ -947,9 +947,9 @@ namespace U2M7720
                 QUIT qt = new QUIT();
                 qt.Exit();
             }
-            catch (Exception exception123)
+            catch (Exception exp)
             {
-                HTCDebug.LogReg("exp.Msg {0} ", exception123.Message);
+                HTCDebug.LogReg("exp.Msg {0} ", exp.Message);
             }
 
             HTCDebug.LogReg("[Later_Click]-");
@@ -1554,9 +1554,9 @@ namespace U2M7720
                 ProvisioningTimer.Start();
 
             }
-            catch (Exception e23)
+            catch (Exception exp)
             {
-                HTCDebug.LogReg("e.Msg {0} ", e23.Message);
+                HTCDebug.LogReg("e.Msg {0} ", exp.Message);
             }
 
 
