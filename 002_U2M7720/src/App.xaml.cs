@@ -22,7 +22,7 @@ namespace U2M7720
         public static COperatorItemCollection g_OperatorItemCollection = null;
         public static string selectedCountry = String.Empty;
         public static string selectedOperator = String.Empty;
-        public static string opeatorType = String.Empty;
+        public static string operatorType = String.Empty;
         public static string IMSI = String.Empty;
         public static string firstpageselectedOperator = String.Empty;
         public static string MCCMNC = String.Empty;
@@ -121,9 +121,9 @@ namespace U2M7720
                 {
                     selectedOperator = StorageManager.ReadFromSettings(StorageManager.eSettingType.OPERATOR);
                 }
-                if (opeatorType == String.Empty)
+                if (operatorType == String.Empty)
                 {
-                    opeatorType = StorageManager.ReadFromSettings(StorageManager.eSettingType.OPERATORTYPE);
+                    operatorType = StorageManager.ReadFromSettings(StorageManager.eSettingType.OPERATORTYPE);
                 }
                 if (IMSI == String.Empty)
                 {
@@ -157,7 +157,7 @@ namespace U2M7720
                 // the store on its own, so a failure partway leaves the earlier keys written.
                 StorageManager.WriteToSettings(StorageManager.eSettingType.COUNTRY, selectedCountry);
                 StorageManager.WriteToSettings(StorageManager.eSettingType.OPERATOR, selectedOperator);
-                StorageManager.WriteToSettings(StorageManager.eSettingType.OPERATORTYPE, opeatorType);
+                StorageManager.WriteToSettings(StorageManager.eSettingType.OPERATORTYPE, operatorType);
                 StorageManager.WriteToSettings(StorageManager.eSettingType.IMSI, IMSI);
                 StorageManager.WriteToSettings(StorageManager.eSettingType.FIRSTPAGESELECTEDOPERATOR, firstpageselectedOperator);
                 StorageManager.WriteToSettings(StorageManager.eSettingType.MCCMNC, MCCMNC);

@@ -16,7 +16,7 @@ namespace U2M7720
         /// <summary>
         /// This field is left null until the owner assigns it.
         /// </summary>
-        public COperatorItemCollection OperatorColloect;
+        public COperatorItemCollection OperatorCollection;
 
         public CCountryItem()
         {

@@ -258,11 +258,11 @@ namespace U2M7720
 			HTCDebug.LogReg("[GetOperatorList]+ index: {0}", nIndex);
 			CCountryItem objItem = this[nIndex];
 			// The operator list is built once per country and cached on the item.
-			if (objItem.OperatorColloect == null)
+			if (objItem.OperatorCollection == null)
 			{
 				try
 				{
-					objItem.OperatorColloect = new COperatorItemCollection();
+					objItem.OperatorCollection = new COperatorItemCollection();
 					int nOperCount = m_cOperatorTable.Count();
 					foreach (string szCountryCode in objItem.CountryCode)
 					{
@@ -272,7 +272,7 @@ namespace U2M7720
 						{
 							if (m_cIndia != null)
 							{
-								objItem.OperatorColloect = m_cIndia;
+								objItem.OperatorCollection = m_cIndia;
 								break;
 							}
 						}
@@ -287,14 +287,14 @@ namespace U2M7720
 								int nDivide = szTemp.LastIndexOf("_");
 								// The folder's text before its last underscore is stored as the
 								// input MCC/MNC.
-								AddOperatorItem(szTemp, this[nIndex].OperatorColloect, szTemp.Substring(0, nDivide));
+								AddOperatorItem(szTemp, this[nIndex].OperatorCollection, szTemp.Substring(0, nDivide));
 								bFound = true;
 							}
 							else if (bFound)
 								break;
 						}
 					}
-					objItem.OperatorColloect.SortOperatorColloect();
+					objItem.OperatorCollection.SortOperatorCollection();
 				}
 				catch (System.Exception objExc)
 				{
@@ -302,7 +302,7 @@ namespace U2M7720
 				}
 			}
 			HTCDebug.LogReg("[GetOperatorList]-");
-			return objItem.OperatorColloect;
+			return objItem.OperatorCollection;
 		}
 
 		private Collection<string> GetAllFolderList()
@@ -447,21 +447,21 @@ namespace U2M7720
 		public COperatorItemCollection GetOperatorList(string strIMSI, eLaunchModeType eLaunchMode)
 		{
 			HTCDebug.LogReg("[GetOperatorList]IMSI:{0}, LaunchMode:{1}", strIMSI, eLaunchMode);
-			COperatorItemCollection objItemColloect = null;
+			COperatorItemCollection objItemCollection = null;
 			try{
-				objItemColloect = new COperatorItemCollection();
+				objItemCollection = new COperatorItemCollection();
 				if ((eLaunchModeType.LAUNCHMODE_OOBE == eLaunchMode) || (eLaunchModeType.LAUNCHMODE_SIMCHANGE == eLaunchMode))
 				{
 					m_bNoUI = IsSkipUI(strIMSI);
 				}
-				if (false == GetOperatorInTable(strIMSI, "", objItemColloect, m_bNoUI))
+				if (false == GetOperatorInTable(strIMSI, "", objItemCollection, m_bNoUI))
 				{
 					HTCDebug.LogReg("[GetOperatorList]GetOperatorInTable not found, go mapping");
 					string szMapping = GetMappingString("Conn_Mapping.db", "Conn_Mapping", strIMSI);
 					if ("" != szMapping)
 					{
 						HTCDebug.LogReg("[GetOperatorList]GetMappingString: {0}", szMapping);
-						if (false == GetOperatorInTable(szMapping, m_szMCCMNC, objItemColloect, m_bNoUI))
+						if (false == GetOperatorInTable(szMapping, m_szMCCMNC, objItemCollection, m_bNoUI))
 						{
 							HTCDebug.LogReg("[GetOperatorList]GetOperatorInTable not found by mapping");
 						}
@@ -482,10 +482,10 @@ namespace U2M7720
 				HTCDebug.LogReg("[GetOperatorList]exc.Msg {0}", objExc.Message);
 			}
 			HTCDebug.LogReg("[GetOperatorList]-");
-			return objItemColloect;
+			return objItemCollection;
 		}
 
-		private bool GetOperatorInTable(string strSearchingIMSI, string strRealMCCMNC, COperatorItemCollection OperatorColloect, bool bNoUI)
+		private bool GetOperatorInTable(string strSearchingIMSI, string strRealMCCMNC, COperatorItemCollection OperatorCollection, bool bNoUI)
 		{
 			HTCDebug.LogReg("[GetOperatorInTable]+ bNoUI = {0}", bNoUI);
 
@@ -509,26 +509,26 @@ namespace U2M7720
 			bool bFound = false;
 			for(int index = 0; index < nLength; index ++)
 			{
-				string szSntry = "";
-				// Any other folder length leaves szSntry empty; IndexOf("") is 0, so such a folder
+				string szEntry = "";
+				// Any other folder length leaves szEntry empty; IndexOf("") is 0, so such a folder
 				// always counts as a match.
 				if (m_cOperatorTable[index].FolderName.Length == 8)
 				{
-					szSntry = mcc;
+					szEntry = mcc;
 				}
 				else if (m_cOperatorTable[index].FolderName.Length == 9) // 510__11_3
 				{
-					szSntry = mnc2;
+					szEntry = mnc2;
 				}
-				int idx = m_cOperatorTable[index].FolderName.IndexOf(szSntry);
+				int idx = m_cOperatorTable[index].FolderName.IndexOf(szEntry);
 				if ( 0 <= idx)
 				{
 					if (strRealMCCMNC != "")
 					{
 						HTCDebug.LogReg("[GetOperatorInTable]RealMCCMNC: {0}", strRealMCCMNC);
-						szSntry = strRealMCCMNC;
+						szEntry = strRealMCCMNC;
 					}
-					AddOperatorItem(m_cOperatorTable[index].FolderName, OperatorColloect, szSntry);
+					AddOperatorItem(m_cOperatorTable[index].FolderName, OperatorCollection, szEntry);
 					bFound = true;
 					// In no-UI mode only the first match is kept.
 					if (bNoUI)
@@ -541,7 +541,7 @@ namespace U2M7720
 					break;
 				}
 			}
-			OperatorColloect.SortOperatorColloect();
+			OperatorCollection.SortOperatorCollection();
 			HTCDebug.LogReg("[GetOperatorInTable]- bRet:{0}", bFound);
 			return bFound;
 		}
@@ -738,7 +738,7 @@ namespace U2M7720
 		/// Each call reopens Operaters_Name.db to find the display name; the stored index is always
 		/// 1.
 		/// </summary>
-		private void AddOperatorItem(string szFolderName, COperatorItemCollection OperatorColloect, string szInputMCCMNC)
+		private void AddOperatorItem(string szFolderName, COperatorItemCollection OperatorCollection, string szInputMCCMNC)
 		{
 			StreamReader sReader = null;
 			sReader = GetFileStream(m_szRootFolderPath + "Operaters_Name.db");
@@ -748,7 +748,7 @@ namespace U2M7720
 				DisplayName = GetOperatorDisplayName(sReader, szFolderName);
 			}
 			int nIndex = 1;
-			OperatorColloect.AddItem(szFolderName, DisplayName, nIndex, szInputMCCMNC);
+			OperatorCollection.AddItem(szFolderName, DisplayName, nIndex, szInputMCCMNC);
 		}
 
 		/// <summary>

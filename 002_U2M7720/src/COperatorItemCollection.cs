@@ -129,7 +129,7 @@ namespace U2M7720
         /// <summary>
         /// Sorts the operator collection
         /// </summary>
-        public void SortOperatorColloect()
+        public void SortOperatorCollection()
         {
             //Sort by name
             Sort(ComparerItemByDisplayname);

@@ -56,7 +56,7 @@ namespace U2M7720
         {
         }
 
-        private void dadabase_update_Click(object sender, EventArgs e)
+        private void database_update_Click(object sender, EventArgs e)
         {
         }
 
@@ -83,7 +83,7 @@ namespace U2M7720
                 ApplicationBar.Buttons.Add(appBarIconExit);
 
                 ApplicationBarMenuItem menuItemUpdate = new ApplicationBarMenuItem("dadabase update");
-                menuItemUpdate.Click += new EventHandler(dadabase_update_Click);
+                menuItemUpdate.Click += new EventHandler(database_update_Click);
                 ApplicationBarMenuItem menuItemMultipleConnection = new ApplicationBarMenuItem("Go to MultipleConnection");
 
                 ApplicationBar.MenuItems.Add(menuItemUpdate);

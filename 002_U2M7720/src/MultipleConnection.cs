@@ -884,7 +884,7 @@ namespace U2M7720
             g_Mcc = m_GetInfo.GetMccString();
             g_Mnc = m_GetInfo.GetMncString();
             // The IMSI doubles as the "SIM present" flag. CheckSIMcardIn treats an empty IMSI as
-            // no SIM, and UpdateCountrol then leaves the loading screen as it is.
+            // no SIM, and UpdateControl then leaves the loading screen as it is.
             g_IMSI = m_GetInfo.GetIMSIString();
             App.IMSI = g_IMSI;
 
@@ -913,12 +913,12 @@ namespace U2M7720
 
             HTCDebug.LogReg("[InitialShowedData]g_LocalID={0}, g_Mcc={1}, g_Mnc={2}, g_CID={3}, g_IMSI={4}", g_LocalID, g_Mcc, g_Mnc, g_CID, g_IMSI);
 
-            // UpdateCountrol touches UI elements, so it is marshalled back to the dispatcher
+            // UpdateControl touches UI elements, so it is marshalled back to the dispatcher
             // thread from the worker thread that runs this method.
             Deployment.Current.Dispatcher.BeginInvoke(delegate()  
             {
-                HTCDebug.LogReg("[InitialShowedData]go UpdateCountrol");
-                UpdateCountrol();
+                HTCDebug.LogReg("[InitialShowedData]go UpdateControl");
+                UpdateControl();
             });
 
         }
@@ -1253,7 +1253,7 @@ namespace U2M7720
 
             // Leaving the page always resets the operator lookup mode to "GetByIMSI", whatever
             // page comes next.
-            App.opeatorType = "GetByIMSI";
+            App.operatorType = "GetByIMSI";
             HTCDebug.LogReg("[OnNavigatedFrom]-");
         }
 
@@ -1265,7 +1265,7 @@ namespace U2M7720
             try
             {
                 // On the first navigation the country list is usually not built yet, so this
-                // returns without doing anything and UpdateCountrol fills in the buttons later.
+                // returns without doing anything and UpdateControl fills in the buttons later.
                 // When returning from the selection pages, the list exists and the buttons are
                 // refreshed here.
                 if (App.g_CountryItemCollection != null)
@@ -1478,7 +1478,7 @@ namespace U2M7720
 
 
         /// <summary>
-        /// Called from OnNavigatedTo and UpdateCountrol. It fills the country and operator buttons
+        /// Called from OnNavigatedTo and UpdateControl. It fills the country and operator buttons
         /// for the current SIM and, through GetOperatorbyLaunchMode, may start provisioning or
         /// leave the page.
         /// </summary>
@@ -1570,7 +1570,7 @@ namespace U2M7720
         /// adds the About menu item, swaps the loading indicator for the selection buttons, and
         /// fills them in.
         /// </summary>
-        private void UpdateCountrol()
+        private void UpdateControl()
         {
             //SIM Card do not have MCCMNC information
             if (CheckSIMcardIn() == false)

@@ -120,7 +120,7 @@ namespace U2M7720
                             App.selectedindex = findIndex;
                             // In IMSI mode the list comes from the SIM's IMSI instead of from the
                             // country index.
-                            if (App.opeatorType == "GetByIMSI")
+                            if (App.operatorType == "GetByIMSI")
                             {
                                 App.g_OperatorItemCollection = App.g_CountryItemCollection.GetOperatorList(App.IMSI, eLaunchModeType.LAUNCHMODE_MANUAL);
                             }

@@ -51,7 +51,7 @@ namespace U2M7720
 				To = 0,
 			};
 
-		private readonly Storyboard _rotatetoryboard =
+		private readonly Storyboard _rotatestoryboard =
 			new Storyboard();
 
 		private uint _frameCount;
@@ -92,7 +92,7 @@ namespace U2M7720
 			Storyboard.SetTarget(_rotateanimation, Projection);
 			// Only the duration is fixed here; From and To are set on each orientation change.
 			_rotateanimation.Duration = new Duration(TimeSpan.FromSeconds(0.6));
-			_rotatetoryboard.Children.Add(_rotateanimation);
+			_rotatestoryboard.Children.Add(_rotateanimation);
 
 			Navigated += OrientationFrame_Navigated;
 
@@ -140,7 +140,7 @@ namespace U2M7720
 			// All three storyboards are stopped first, so a new turn that arrives mid-animation
 			// restarts from a clean state.
 			_fadeoutstoryboard.Stop();
-			_rotatetoryboard.Stop();
+			_rotatestoryboard.Stop();
 			_fadeinstoryboard.Stop();
 
 			if (_isAnimationEnabled && _previousOrientation != e.Orientation)
@@ -202,7 +202,7 @@ namespace U2M7720
 							break;
 					}
 					_fadeoutstoryboard.Begin();
-					_rotatetoryboard.Begin();
+					_rotatestoryboard.Begin();
 					_fadeinstoryboard.Begin();
 				}
 

@@ -687,7 +687,7 @@ namespace U2M7720
             HTCDebug.LogReg("[OnNavigatedFrom]+");
             base.OnNavigatedFrom(e);
             // Cleared on every navigation away, including to the country and operator pickers.
-            App.opeatorType = string.Empty;
+            App.operatorType = string.Empty;
             HTCDebug.LogReg("[OnNavigatedFrom]-");
         }
 

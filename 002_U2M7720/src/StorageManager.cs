@@ -19,7 +19,7 @@ namespace U2M7720
         //Write to setting
         private const string strCountry = "SelectedCountry";
         private const string strOperator = "SelectedOperator";
-        private const string strOpeatorType = "OpeatorType";
+        private const string strOperatorType = "OpeatorType";
         private const string strIMSI = "IMSI";
         private const string strProvisionOperator = "ProvisionOperator";
         private const string strMCCMNC = "MCCMNC";
@@ -40,9 +40,9 @@ namespace U2M7720
             {
                 m_ISS.Remove(strOperator);
             }
-            if (m_ISS.Contains(strOpeatorType))
+            if (m_ISS.Contains(strOperatorType))
             {
-                m_ISS.Remove(strOpeatorType);
+                m_ISS.Remove(strOperatorType);
             }
             if (m_ISS.Contains(strIMSI))
             {
@@ -81,7 +81,7 @@ namespace U2M7720
                 }
                 else if (eSettings == eSettingType.OPERATORTYPE)
                 {
-                    if (m_ISS.TryGetValue(strOpeatorType, out strOutput) == false)
+                    if (m_ISS.TryGetValue(strOperatorType, out strOutput) == false)
                     {
                         strOutput = string.Empty;
                     }
@@ -137,7 +137,7 @@ namespace U2M7720
             }
             else if (eSettings == eSettingType.OPERATORTYPE)
             {
-                eType = strOpeatorType;
+                eType = strOperatorType;
             }
             else if (eSettings == eSettingType.IMSI)
             {
