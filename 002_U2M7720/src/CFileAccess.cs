@@ -422,10 +422,10 @@ namespace U2M7720
             bool bReturn = false;
             try
             {
-                Guid m_GUID = new System.Guid(szCLSID);
+                Guid clsid = new System.Guid(szCLSID);
                 // The decoder DLL is registered under this class id on every call, before the
                 // object is created; without it the creation below fails.
-                Phone.ComBridge.RegisterComDll(szDllName, m_GUID);
+                Phone.ComBridge.RegisterComDll(szDllName, clsid);
                 bReturn = true;
             }
             catch (Exception exn)
@@ -437,7 +437,7 @@ namespace U2M7720
 
         public byte[] ReadCompressData(string szProvZipPath, string szProvFile)
         {
-            byte[] ret = null;
+            byte[] byteInputBuffer = null;
             byte[] byteOutputBuffer = null;
             uint uFileLen = 0;
 
@@ -447,11 +447,11 @@ namespace U2M7720
             if (!bRead)
             {
                 HTCDebug.LogReg("[ReadCompressData]RegisterCOM CSDrcoder fail");
-                return ret;
+                return byteInputBuffer;
             }
-            // ret holds the compressed input. On a read failure it may be allocated but not filled,
-            // so the still-null output buffer is returned instead.
-            bRead = ReadFileToBuffer(szProvZipPath, out ret, out uFileLen);
+            // byteInputBuffer holds the compressed input. On a read failure it may be allocated but
+            // not filled, so the still-null output buffer is returned instead.
+            bRead = ReadFileToBuffer(szProvZipPath, out byteInputBuffer, out uFileLen);
             if (!bRead)
             {
                 HTCDebug.LogReg("[ReadCompressData]ReadFileToBuffer fail");
@@ -470,7 +470,7 @@ namespace U2M7720
                 int nTotalImgLen = (int)uFileLen;
                 // The HRESULT-style return value is ignored; success is judged only by the output
                 // length that comes back.
-                myObject.Decode(ref ret[0], nTotalImgLen, szProvFile, out nActualDataLength);
+                myObject.Decode(ref byteInputBuffer[0], nTotalImgLen, szProvFile, out nActualDataLength);
 
                 // A zero or negative length leaves the result null, so an empty decode counts as a
                 // failure.

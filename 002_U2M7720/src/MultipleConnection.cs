@@ -349,13 +349,13 @@ namespace U2M7720
                     ComBridge.RegisterComDll(@"Applications\Install\d1e81fdf-f334-478f-9cfe-326a5020fab4\Install\DMXMLCOM.dll",
                                     new Guid("{9B0F4E01-7172-4A75-86AC-7F27AA9DD02D}")); //CID define in DMXMLCOM.dll - mPackageContents.
 
-                    StringBuilder m_Other = new StringBuilder(m_strXML);
+                    StringBuilder ProvXMLFile = new StringBuilder(m_strXML);
                     CProvisonXML n = new CProvisonXML();
                     IProvisonXML o = (IProvisonXML)n;
 
                     long xmllen = m_strXML.Length;
                     HTCDebug.LogReg("m_strXML:{0}", m_strXML.ToString());
-                    o.DMProvisionXML(m_Other, xmllen);
+                    o.DMProvisionXML(ProvXMLFile, xmllen);
                     ret = true;
 
                 }
@@ -381,14 +381,14 @@ namespace U2M7720
                      ComBridge.RegisterComDll(@"Applications\Install\d1e81fdf-f334-478f-9cfe-326a5020fab4\Install\DMXMLCOM.dll",
                                     new Guid("{9B0F4E01-7172-4A75-86AC-7F27AA9DD02D}")); //CID define in DMXMLCOM.dll - mPackageContents.
 
-                    StringBuilder m_Other = new StringBuilder(m_strXML);
+                    StringBuilder ProvXMLFile = new StringBuilder(m_strXML);
                     CProvisonXML n = new CProvisonXML();
                     IProvisonXML o = (IProvisonXML)n;
 
                     long xmllen = m_strXML.Length;
                    
                     HTCDebug.LogReg("m_strXML {0}", m_strXML.ToString());
-                    o.DMProvisionXML(m_Other, xmllen);
+                    o.DMProvisionXML(ProvXMLFile, xmllen);
 
                     ret = true;
                 }
@@ -416,14 +416,14 @@ namespace U2M7720
                     ComBridge.RegisterComDll(@"Applications\Install\d1e81fdf-f334-478f-9cfe-326a5020fab4\Install\DMXMLCOM.dll",
                                     new Guid("{9B0F4E01-7172-4A75-86AC-7F27AA9DD02D}")); //CID define in DMXMLCOM.dll - mPackageContents.
 
-                    StringBuilder m_Other = new StringBuilder(m_strXML);
+                    StringBuilder ProvXMLFile = new StringBuilder(m_strXML);
                     CProvisonXML n = new CProvisonXML();
                     IProvisonXML o = (IProvisonXML)n;
 
                     long xmllen = m_strXML.Length;
                     HTCDebug.LogReg("m_strXML:{0}", m_strXML); 
 
-                    o.DMProvisionXML(m_Other, xmllen);
+                    o.DMProvisionXML(ProvXMLFile, xmllen);
 
                     ret = true;
                 }
@@ -452,14 +452,14 @@ namespace U2M7720
                     ComBridge.RegisterComDll(@"Applications\Install\d1e81fdf-f334-478f-9cfe-326a5020fab4\Install\DMXMLCOM.dll",
                                     new Guid("{9B0F4E01-7172-4A75-86AC-7F27AA9DD02D}")); //CID define in DMXMLCOM.dll - mPackageContents.
 
-                    StringBuilder m_Other = new StringBuilder(m_strXML);
+                    StringBuilder ProvXMLFile = new StringBuilder(m_strXML);
                     CProvisonXML n = new CProvisonXML();
                     IProvisonXML o = (IProvisonXML)n;
 
                     long xmllen = m_strXML.Length;
                  
                     HTCDebug.LogReg("m_strXML {0}", m_strXML.ToString());
-                    o.DMProvisionXML(m_Other, xmllen);
+                    o.DMProvisionXML(ProvXMLFile, xmllen);
             
 
                     ret = true;
@@ -487,14 +487,14 @@ namespace U2M7720
                     ComBridge.RegisterComDll(@"Applications\Install\d1e81fdf-f334-478f-9cfe-326a5020fab4\Install\DMXMLCOM.dll",
                                     new Guid("{9B0F4E01-7172-4A75-86AC-7F27AA9DD02D}")); //CID define in DMXMLCOM.dll - mPackageContents.
 
-                    StringBuilder m_Other = new StringBuilder(m_strXML);
+                    StringBuilder ProvXMLFile = new StringBuilder(m_strXML);
                     CProvisonXML n = new CProvisonXML();
                     IProvisonXML o = (IProvisonXML)n;
 
                     long xmllen = m_strXML.Length;
                     HTCDebug.LogReg("m_strXML {0}", m_strXML.ToString());
 
-                    o.DMProvisionXML(m_Other, xmllen);
+                    o.DMProvisionXML(ProvXMLFile, xmllen);
   
                     ret = true;
                 }

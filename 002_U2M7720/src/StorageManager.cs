@@ -123,48 +123,48 @@ namespace U2M7720
             }
             return strOutput;
         }
-        public static void WriteToSettings(eSettingType eSettings, string nInput)
+        public static void WriteToSettings(eSettingType eSettings, string strInput)
         {
-            string eType = "";
+            string strKey = "";
 
             if (eSettings == eSettingType.COUNTRY)
             {
-                eType = strCountry;
+                strKey = strCountry;
             }
             else if (eSettings == eSettingType.OPERATOR)
             {
-                eType = strOperator;
+                strKey = strOperator;
             }
             else if (eSettings == eSettingType.OPERATORTYPE)
             {
-                eType = strOperatorType;
+                strKey = strOperatorType;
             }
             else if (eSettings == eSettingType.IMSI)
             {
-                eType = strIMSI;
+                strKey = strIMSI;
             }
             else if (eSettings == eSettingType.PROVISIONOPERATOR)
             {
-                eType = strProvisionOperator;
+                strKey = strProvisionOperator;
             }
             else if (eSettings == eSettingType.MCCMNC)
             {
-                eType = strMCCMNC;
+                strKey = strMCCMNC;
             }
             else if (eSettings == eSettingType.FIRSTPAGESELECTEDOPERATOR)
             {
-                eType = strFirstPageSelectedOperator;
+                strKey = strFirstPageSelectedOperator;
             }
 
             // The indexer replaces an existing key, and Add is used only for a new one, because
             // Add throws on a duplicate key.
-            if (m_ISS.Contains(eType))
+            if (m_ISS.Contains(strKey))
             {
-                m_ISS[eType] = nInput;
+                m_ISS[strKey] = strInput;
             }
             else
             {
-                m_ISS.Add(eType, nInput);
+                m_ISS.Add(strKey, strInput);
             }
 
             // Saving after every write persists each value at once, so a process kill right after
