@@ -747,8 +747,7 @@ namespace U2M7720
 			{
 				DisplayName = GetOperatorDisplayName(sReader, szFolderName);
 			}
-			int nIndex = 1;
-			OperatorCollection.AddItem(szFolderName, DisplayName, nIndex, szInputMCCMNC);
+			OperatorCollection.AddItem(szFolderName, DisplayName, 1, szInputMCCMNC);
 		}
 
 		/// <summary>
@@ -821,8 +820,7 @@ namespace U2M7720
 				if (mccIndex >= 0 || mncIndex >= 0)
 				{
 					HTCDebug.LogReg("[GetDefaultOperator]{0}", cOperatorItem.FolderName);
-					int nIndex = cOperatorItemCollection.IndexOf(cOperatorItem);
-					return nIndex;
+					return cOperatorItemCollection.IndexOf(cOperatorItem);
 				}
 			}
 			return 0;
@@ -947,8 +945,7 @@ namespace U2M7720
 				if (cOperatorItem.DisplayName == strDisplayName)
 				{
 					string szFileName = m_szRootFolderPath + "MNS_Conn_" + cOperatorItem.FolderName + ".dbz";
-					string XMLString = m_cFileAccess.ReadZipFileAsXMLString(szFileName, "Conn_00_Clear.provxml");
-					return XMLString;
+					return m_cFileAccess.ReadZipFileAsXMLString(szFileName, "Conn_00_Clear.provxml");
 				}
 			}
 			return "";
@@ -961,8 +958,7 @@ namespace U2M7720
 				if (cOperatorItem.DisplayName == strDisplayName)
 				{
 					string szFileName = m_szRootFolderPath + "MNS_Conn_" + cOperatorItem.FolderName + ".dbz";
-					string XMLString = m_cFileAccess.ReadZipFileAsXMLString(szFileName, "Conn_00.provxml");
-					return XMLString;
+					return m_cFileAccess.ReadZipFileAsXMLString(szFileName, "Conn_00.provxml");
 				}
 			}
 			return "";
@@ -970,8 +966,7 @@ namespace U2M7720
 
 		public string GetCustClearProvXML()
 		{
-			string xxstr = m_cFileAccess.ReadFileAsXMLString(m_szRootFolderPath + m_szCustClearProvFileName);
-			return xxstr;
+			return m_cFileAccess.ReadFileAsXMLString(m_szRootFolderPath + m_szCustClearProvFileName);
 		}
 
 		/// <summary>

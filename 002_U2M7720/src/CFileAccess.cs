@@ -463,8 +463,7 @@ namespace U2M7720
             try
             {
 
-                CCSDecoder decoder = new CCSDecoder();
-                ICSDecoder myObject = (ICSDecoder)decoder;
+                ICSDecoder myObject = new CCSDecoder();
 
                 int nActualDataLength = -1;
                 int nTotalImgLen = (int)uFileLen;

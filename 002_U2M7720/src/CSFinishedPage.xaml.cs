@@ -340,7 +340,7 @@ namespace U2M7720
                 new Guid("9B0F4E01-7172-4A75-86AC-7F27AA9DD02D"));
 
                 CProvisonXML objCProvisonXML = new CProvisonXML();
-                ((IProvisonXML)objCProvisonXML).DMResetDevice();
+                objCProvisonXML.DMResetDevice();
             }
             catch (Exception exc)
             {

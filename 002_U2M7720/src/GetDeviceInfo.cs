@@ -34,7 +34,7 @@ namespace U2M7720
                 try
                 {	
                     ComBridge.RegisterComDll(ComAssemblyName, new Guid(ComGuid)); // 通过对应的guid和dll,注册COM对象,ok
-                    IGetInfoInterface pSysInfo = (IGetInfoInterface)new CGetInfoClass(); // 通过dll中interface暴露出的方法,调用GETMCCMNC函数得到IMSI(6位MCCMNC),进而得到mcc,mnc.
+                    IGetInfoInterface pSysInfo = new CGetInfoClass(); // 通过dll中interface暴露出的方法,调用GETMCCMNC函数得到IMSI(6位MCCMNC),进而得到mcc,mnc.
                     pSysInfo.GetMccMnc(m_sIMSI);
                     pSysInfo.GetDeviceInfo(out m_sInfo);
                     // The buffer starts with MCC followed by MNC. For example, a buffer of
@@ -66,7 +66,7 @@ namespace U2M7720
                 // This registers the COM DLL again on every call and does not use the cache in
                 // GetRILInfo. It does overwrite the shared m_sInfo.
                 ComBridge.RegisterComDll(ComAssemblyName, new Guid(ComGuid));
-                IGetInfoInterface pSysInfo = (IGetInfoInterface)new CGetInfoClass();
+                IGetInfoInterface pSysInfo = new CGetInfoClass();
                 pSysInfo.GetDeviceInfo(out m_sInfo);
                 HTCDebug.LogReg("[GetSysInfo]wcRadioVersion={0}", m_sInfo.wcRadioVersion);   
             }

@@ -350,12 +350,11 @@ namespace U2M7720
                                     new Guid("{9B0F4E01-7172-4A75-86AC-7F27AA9DD02D}")); //CID define in DMXMLCOM.dll - mPackageContents.
 
                     StringBuilder ProvXMLFile = new StringBuilder(m_strXML);
-                    CProvisonXML n = new CProvisonXML();
-                    IProvisonXML o = (IProvisonXML)n;
+                    IProvisonXML ObjProvDev = new CProvisonXML();
 
                     long xmllen = m_strXML.Length;
-                    HTCDebug.LogReg("m_strXML:{0}", m_strXML.ToString());
-                    o.DMProvisionXML(ProvXMLFile, xmllen);
+                    HTCDebug.LogReg("m_strXML:{0}", m_strXML);
+                    ObjProvDev.DMProvisionXML(ProvXMLFile, xmllen);
                     ret = true;
 
                 }
@@ -382,13 +381,12 @@ namespace U2M7720
                                     new Guid("{9B0F4E01-7172-4A75-86AC-7F27AA9DD02D}")); //CID define in DMXMLCOM.dll - mPackageContents.
 
                     StringBuilder ProvXMLFile = new StringBuilder(m_strXML);
-                    CProvisonXML n = new CProvisonXML();
-                    IProvisonXML o = (IProvisonXML)n;
+                    IProvisonXML ObjProvDev = new CProvisonXML();
 
                     long xmllen = m_strXML.Length;
                    
-                    HTCDebug.LogReg("m_strXML {0}", m_strXML.ToString());
-                    o.DMProvisionXML(ProvXMLFile, xmllen);
+                    HTCDebug.LogReg("m_strXML {0}", m_strXML);
+                    ObjProvDev.DMProvisionXML(ProvXMLFile, xmllen);
 
                     ret = true;
                 }
@@ -417,13 +415,12 @@ namespace U2M7720
                                     new Guid("{9B0F4E01-7172-4A75-86AC-7F27AA9DD02D}")); //CID define in DMXMLCOM.dll - mPackageContents.
 
                     StringBuilder ProvXMLFile = new StringBuilder(m_strXML);
-                    CProvisonXML n = new CProvisonXML();
-                    IProvisonXML o = (IProvisonXML)n;
+                    IProvisonXML ObjProvDev = new CProvisonXML();
 
                     long xmllen = m_strXML.Length;
                     HTCDebug.LogReg("m_strXML:{0}", m_strXML); 
 
-                    o.DMProvisionXML(ProvXMLFile, xmllen);
+                    ObjProvDev.DMProvisionXML(ProvXMLFile, xmllen);
 
                     ret = true;
                 }
@@ -453,13 +450,12 @@ namespace U2M7720
                                     new Guid("{9B0F4E01-7172-4A75-86AC-7F27AA9DD02D}")); //CID define in DMXMLCOM.dll - mPackageContents.
 
                     StringBuilder ProvXMLFile = new StringBuilder(m_strXML);
-                    CProvisonXML n = new CProvisonXML();
-                    IProvisonXML o = (IProvisonXML)n;
+                    IProvisonXML ObjProvDev = new CProvisonXML();
 
                     long xmllen = m_strXML.Length;
                  
-                    HTCDebug.LogReg("m_strXML {0}", m_strXML.ToString());
-                    o.DMProvisionXML(ProvXMLFile, xmllen);
+                    HTCDebug.LogReg("m_strXML {0}", m_strXML);
+                    ObjProvDev.DMProvisionXML(ProvXMLFile, xmllen);
             
 
                     ret = true;
@@ -488,13 +484,12 @@ namespace U2M7720
                                     new Guid("{9B0F4E01-7172-4A75-86AC-7F27AA9DD02D}")); //CID define in DMXMLCOM.dll - mPackageContents.
 
                     StringBuilder ProvXMLFile = new StringBuilder(m_strXML);
-                    CProvisonXML n = new CProvisonXML();
-                    IProvisonXML o = (IProvisonXML)n;
+                    IProvisonXML ObjProvDev = new CProvisonXML();
 
                     long xmllen = m_strXML.Length;
-                    HTCDebug.LogReg("m_strXML {0}", m_strXML.ToString());
+                    HTCDebug.LogReg("m_strXML {0}", m_strXML);
 
-                    o.DMProvisionXML(ProvXMLFile, xmllen);
+                    ObjProvDev.DMProvisionXML(ProvXMLFile, xmllen);
   
                     ret = true;
                 }
@@ -1455,10 +1450,9 @@ namespace U2M7720
             {
                 ComBridge.RegisterComDll(@"Applications\Install\d1e81fdf-f334-478f-9cfe-326a5020fab4\Install\DMXMLCOM.dll",
                                     new Guid("{9B0F4E01-7172-4A75-86AC-7F27AA9DD02D}")); //CID define in DMXMLCOM.dll - mPackageContents.
-                CProvisonXML n = new CProvisonXML();
-                IProvisonXML o = (IProvisonXML)n;
+                IProvisonXML ObjProvDev = new CProvisonXML();
 
-                o.DMResetDevice();
+                ObjProvDev.DMResetDevice();
 
             }
             catch (Exception exp)
@@ -1583,7 +1577,6 @@ namespace U2M7720
             {
                 App.g_CountryItemCollection = new CCountryItemCollection( g_LocalID);
                 App.g_CountryItemCollection.GetCountryList();
-                int CountNum = App.g_CountryItemCollection.Count;
             }
 
             // Add menu for About page

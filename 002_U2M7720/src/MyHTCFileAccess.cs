@@ -36,7 +36,7 @@ namespace U2M7720
             }
 
             // The object can only be created after the registration above has succeeded.
-            htcFileAccess = (IHTCFileAccess)(new CFileRwClass());
+            htcFileAccess = new CFileRwClass();
 
             // Init's result code is ignored, so a failed native init does not stop construction.
             Init();

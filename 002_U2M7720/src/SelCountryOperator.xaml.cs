@@ -475,8 +475,7 @@ namespace U2M7720
                 // The COM DLL has to be registered before CProvisonXML can be created. Each
                 // provisioning step repeats this registration with the same path and GUID.
                 ComBridge.RegisterComDll("Applications\\Install\\d1e81fdf-f334-478f-9cfe-326a5020fab4\\Install\\DMXMLCOM.dll", new Guid("9B0F4E01-7172-4A75-86AC-7F27AA9DD02D"));
-                CProvisonXML ObjProv = new CProvisonXML();
-                IProvisonXML ObjProvDev = ObjProv as IProvisonXML;
+                IProvisonXML ObjProvDev = new CProvisonXML();
                 // Asks the provisioning component to reset the device. Any failure is only logged
                 // and the page stays as it is.
                 ObjProvDev.DMResetDevice();
@@ -989,8 +988,7 @@ namespace U2M7720
                 {
                     ComBridge.RegisterComDll("Applications\\Install\\d1e81fdf-f334-478f-9cfe-326a5020fab4\\Install\\DMXMLCOM.dll", new Guid("9B0F4E01-7172-4A75-86AC-7F27AA9DD02D"));
                     StringBuilder ProvXMLFile = new StringBuilder(m_strXML);
-                    CProvisonXML ObjProv = new CProvisonXML();
-                    IProvisonXML ObjProvDev = ObjProv as IProvisonXML;
+                    IProvisonXML ObjProvDev = new CProvisonXML();
                     // The length passed is the character count of the StringBuilder, not a byte
                     // count.
                     long lFileLen = ProvXMLFile.Length;
@@ -1020,8 +1018,7 @@ namespace U2M7720
                 {
                     ComBridge.RegisterComDll("Applications\\Install\\d1e81fdf-f334-478f-9cfe-326a5020fab4\\Install\\DMXMLCOM.dll", new Guid("9B0F4E01-7172-4A75-86AC-7F27AA9DD02D"));
                     StringBuilder ProvXMLFile = new StringBuilder(m_strXML);
-                    CProvisonXML ObjProv = new CProvisonXML();
-                    IProvisonXML ObjProvDev = ObjProv as IProvisonXML;
+                    IProvisonXML ObjProvDev = new CProvisonXML();
                     long lFileLen = ProvXMLFile.Length;
                     HTCDebug.LogReg("m_strXML:{0}", m_strXML);
                     ObjProvDev.DMProvisionXML(ProvXMLFile, lFileLen);
@@ -1047,8 +1044,7 @@ namespace U2M7720
                 {
                     ComBridge.RegisterComDll("Applications\\Install\\d1e81fdf-f334-478f-9cfe-326a5020fab4\\Install\\DMXMLCOM.dll", new Guid("9B0F4E01-7172-4A75-86AC-7F27AA9DD02D"));
                     StringBuilder ProvXMLFile = new StringBuilder(m_strXML);
-                    CProvisonXML ObjProv = new CProvisonXML();
-                    IProvisonXML ObjProvDev = ObjProv as IProvisonXML;
+                    IProvisonXML ObjProvDev = new CProvisonXML();
                     long lFileLen = ProvXMLFile.Length;
                     HTCDebug.LogReg("m_strXML {0}", m_strXML);
                     ObjProvDev.DMProvisionXML(ProvXMLFile, lFileLen);
@@ -1074,8 +1070,7 @@ namespace U2M7720
                 {
                     ComBridge.RegisterComDll("Applications\\Install\\d1e81fdf-f334-478f-9cfe-326a5020fab4\\Install\\DMXMLCOM.dll", new Guid("9B0F4E01-7172-4A75-86AC-7F27AA9DD02D"));
                     StringBuilder ProvXMLFile = new StringBuilder(m_strXML);
-                    CProvisonXML ObjProv = new CProvisonXML();
-                    IProvisonXML ObjProvDev = ObjProv as IProvisonXML;
+                    IProvisonXML ObjProvDev = new CProvisonXML();
                     long lFileLen = ProvXMLFile.Length;
                     HTCDebug.LogReg("m_strXML {0}", m_strXML);
                     ObjProvDev.DMProvisionXML(ProvXMLFile, lFileLen);
@@ -1101,8 +1096,7 @@ namespace U2M7720
                 {
                     ComBridge.RegisterComDll("Applications\\Install\\d1e81fdf-f334-478f-9cfe-326a5020fab4\\Install\\DMXMLCOM.dll", new Guid("9B0F4E01-7172-4A75-86AC-7F27AA9DD02D"));
                     StringBuilder ProvXMLFile = new StringBuilder(m_strXML);
-                    CProvisonXML ObjProv = new CProvisonXML();
-                    IProvisonXML ObjProvDev = ObjProv as IProvisonXML;
+                    IProvisonXML ObjProvDev = new CProvisonXML();
                     long lFileLen = ProvXMLFile.Length;
                     HTCDebug.LogReg("m_strXML {0}", m_strXML);
                     ObjProvDev.DMProvisionXML(ProvXMLFile, lFileLen);
