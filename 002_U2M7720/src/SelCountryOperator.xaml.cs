@@ -156,8 +156,7 @@ namespace U2M7720
         private DispatcherTimer    ProvisioningTimer;
         private OrientationChangeEffect OriChange = new OrientationChangeEffect();
         /// <summary>
-        /// Counts ticks of ProvisioningTimer_Tick2. It is never reset, so a later run on the same
-        /// page instance would not reach 16 again.
+        /// Counts ticks of ProvisioningTimer_Tick2. SetProvisioningTimer starts each run from 0.
         /// </summary>
         private int m_TimerCount = 0;
         private CompCtrlSelectButton CompCtrlCountryButton;

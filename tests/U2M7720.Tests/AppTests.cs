@@ -7,7 +7,7 @@ using Xunit;
 
 namespace U2M7720.Tests
 {
-    /// <summary>The app's jobs, started on a phone root as the console phone starts it.</summary>
+    /// <summary>The app, started on a phone root as the console phone starts it.</summary>
     public class AppTests
     {
         private const string Settings = "Applications/Data/d1e81fdf-f334-478f-9cfe-326a5020fab4/Data/IsolatedStore/__ApplicationSettings";

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace U2M7720.Tests
 {
-    /// <summary>The operator database rules the jobs rest on, read from a copy of the sample device.</summary>
+    /// <summary>The operator database rules the pages rest on, read from a copy of the sample device.</summary>
     public class OperatorDatabaseTests
     {
         private readonly Phone m_phone = new Phone();

@@ -8,7 +8,7 @@ using zalmetro.versioninfo;
 
 namespace U2M7720.Tests
 {
-    /// <summary>The version-info library's jobs, on a page of the phone stand-in as its example shows it.</summary>
+    /// <summary>The version-info library, on a page of the phone stand-in as its example shows it.</summary>
     public class VersionInfoTests
     {
         private readonly Phone m_phone = new Phone();
