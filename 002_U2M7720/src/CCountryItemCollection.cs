@@ -857,37 +857,37 @@ namespace U2M7720
 		/// </summary>
 		private void GetMultiXML(string strCID, COperatorItemCollection cOperatorItemCollection, string strDisplayName)
 		{
-			string szSampTest = "";
+			string szSampleText = "";
 			int maxSize = 500;
 			m_szXML1 = GetCIDXML(strCID);
 			if(m_szXML1.Length > maxSize)
 			{
-				szSampTest = m_szXML1.Substring(0, maxSize);
+				szSampleText = m_szXML1.Substring(0, maxSize);
 			}
 			else{
-				szSampTest = m_szXML1;
+				szSampleText = m_szXML1;
 			}
-			HTCDebug.LogReg("[GetMultiXML]m_szXML1, len: {0}, sz: {1}", m_szXML1.Length, szSampTest);
+			HTCDebug.LogReg("[GetMultiXML]m_szXML1, len: {0}, sz: {1}", m_szXML1.Length, szSampleText);
 
 			m_szXML2 = GetConnClearProvXML(cOperatorItemCollection, strDisplayName);
 			if(m_szXML2.Length > maxSize)
 			{
-				szSampTest = m_szXML2.Substring(0, maxSize);
+				szSampleText = m_szXML2.Substring(0, maxSize);
 			}
 			else{
-				szSampTest = m_szXML2;
+				szSampleText = m_szXML2;
 			}
-			HTCDebug.LogReg("[GetMultiXML]m_szXML2, len: {0}, sz: {1}", m_szXML2.Length, szSampTest);
+			HTCDebug.LogReg("[GetMultiXML]m_szXML2, len: {0}, sz: {1}", m_szXML2.Length, szSampleText);
 			
 			m_szXML3 = GetConnProvXML(cOperatorItemCollection, strDisplayName);
 			if(m_szXML3.Length > maxSize)
 			{
-				szSampTest = m_szXML3.Substring(0, maxSize);
+				szSampleText = m_szXML3.Substring(0, maxSize);
 			}
 			else{
-				szSampTest = m_szXML3;
+				szSampleText = m_szXML3;
 			}
-			HTCDebug.LogReg("[GetMultiXML]m_szXML3, len: {0}, sz: {1}", m_szXML3.Length, szSampTest);
+			HTCDebug.LogReg("[GetMultiXML]m_szXML3, len: {0}, sz: {1}", m_szXML3.Length, szSampleText);
 			
 			// The customization clear XML is read before GetCustProvXML overwrites
 			// CustClear.provxml, so the clear package saved by the previous run is the one
@@ -895,22 +895,22 @@ namespace U2M7720
 			m_szXML4 = GetCustClearProvXML();
 			if(m_szXML4.Length > maxSize)
 			{
-				szSampTest = m_szXML4.Substring(0, maxSize);
+				szSampleText = m_szXML4.Substring(0, maxSize);
 			}
 			else{
-				szSampTest = m_szXML4;
+				szSampleText = m_szXML4;
 			}
-			HTCDebug.LogReg("[GetMultiXML]m_szXML4, len: {0}, sz: {1}", m_szXML4.Length, szSampTest);
+			HTCDebug.LogReg("[GetMultiXML]m_szXML4, len: {0}, sz: {1}", m_szXML4.Length, szSampleText);
 			
 			m_szXML5 = GetCustProvXML(cOperatorItemCollection, strDisplayName);
 			if(m_szXML5.Length > maxSize)
 			{
-				szSampTest = m_szXML5.Substring(0, maxSize);
+				szSampleText = m_szXML5.Substring(0, maxSize);
 			}
 			else{
-				szSampTest = m_szXML5;
+				szSampleText = m_szXML5;
 			}
-			HTCDebug.LogReg("[GetMultiXML]m_szXML5, len: {0}, sz: {1}", m_szXML5.Length, szSampTest);
+			HTCDebug.LogReg("[GetMultiXML]m_szXML5, len: {0}, sz: {1}", m_szXML5.Length, szSampleText);
 		}
 		
 		public string GetCIDXML(string strCID)
