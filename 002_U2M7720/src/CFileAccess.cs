@@ -447,7 +447,7 @@ namespace U2M7720
             if (!bRead)
             {
                 HTCDebug.LogReg("[ReadCompressData]RegisterCOM CSDrcoder fail");
-                return byteInputBuffer;
+                return byteOutputBuffer;
             }
             // byteInputBuffer holds the compressed input. On a read failure it may be allocated but
             // not filled, so the still-null output buffer is returned instead.
